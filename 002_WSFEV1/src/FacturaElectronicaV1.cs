@@ -5,6 +5,7 @@ using System.IO;
 
 using WSFEV1.ar.gov.afip.wswhomo;
 using Alpha.WSAAfip;
+using MiviDex;
 
 namespace WSFEV1
 {

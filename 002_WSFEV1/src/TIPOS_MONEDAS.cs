@@ -1,0 +1,60 @@
+namespace WSFEV1
+{
+    /// <summary>
+    /// Currencies. Default numbering, so 0 (an unset MonId) is PESOS_ARGENTINOS; the service's
+    /// code comes from Moneda.getIdFromEnumm.
+    /// </summary>
+    public enum TIPOS_MONEDAS
+    {
+        PESOS_ARGENTINOS,
+        DOLAR_ESTADOUNIDENSE,
+        DOLAR_LIBRE_EEUU,
+        FLORINES_HOLANDESES,
+        PESOS_MEJICANOS,
+        PESOS_URUGUAYOS,
+        CORONAS_DANESAS,
+        CORONAS_NORUEGAS,
+        CORONAS_SUECAS,
+        DOLAR_CANADIENSE,
+        YENS,
+        LIBRA_ESTERLINA,
+        BOLIVAR_VENEZOLANO,
+        CORONA_CHECA,
+        DINAR_YUGOSLAVO,
+        DOLAR_AUSTRALIANO,
+        DRACMA_GRIEGO,
+        FLORIN_ANTILLAS_HOLANDESAS,
+        GUARANI,
+        PESO_BOLIVIANO,
+        PESO_COLOMBIANO,
+        PESO_CHILENO,
+        RAND_SUDAFRICANO,
+        SUCRE_ECUATORIANO,
+        DOLAR_DE_HONG_KONG,
+        DOLAR_DE_SINGAPUR,
+        DOLAR_DE_JAMAICA,
+        DOLAR_DE_TAIWAN,
+        QUETZAL_GUATEMALTECO,
+        FORINT_HUNGRIA,
+        BAHT_TAILANDIA,
+        DINAR_KUWAITI,
+        REAL,
+        SHEKEL_ISRAEL,
+        NUEVO_SOL_PERUANO,
+        EURO,
+        LEI_RUMANO,
+        PESO_DOMINICANO,
+        BALBOAS_PANAMENAS,
+        CORDOBA_NICARAGUENSE,
+        DIRHAM_MARROQUI,
+        LIBRA_EGIPCIA,
+        RIYAL_SAUDITA,
+        ZLOTY_POLACO,
+        RUPIA_HINDU,
+        LEMPIRA_HONDURENA,
+        YUAN_REP_POP_CHINA,
+        FRANCO_SUIZO,
+        DERECHOS_ESPECIALES_DE_GIRO,
+        GRAMOS_DE_ORO_FINO
+    }
+}
