@@ -2,7 +2,7 @@
 // HttpListener on 127.0.0.1 that reads SOAP 1.1 requests and answers them, one at a time.
 // /ws/services/LoginCms goes to Wsaa, /wsfev1/service.asmx to Wsfev1. State is kept in memory.
 using System;
-using System.IO;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Security;
@@ -116,7 +116,7 @@ namespace AfipStub
     /// </summary>
     public static class Soap
     {
-        public static System.Collections.Generic.IEnumerable<XmlElement> Hijos(XmlElement e)
+        public static IEnumerable<XmlElement> Hijos(XmlElement e)
         {
             return e == null ? Enumerable.Empty<XmlElement>() : e.ChildNodes.OfType<XmlElement>();
         }

@@ -99,7 +99,7 @@ namespace Alpha.WSAAfip
     /// The loginCms operation of WSAA. A SOAP fault reaches the caller as a SoapException.
     /// </summary>
     [WebServiceBinding(Name = "LoginCmsSoapBinding", Namespace = LoginCms.NS)]
-    public class LoginCms : SoapHttpClientProtocol
+    internal class LoginCms : SoapHttpClientProtocol
     {
         public const string NS = "http://wsaa.view.sua.dvadac.desein.afip.gov";
 
