@@ -254,8 +254,7 @@ namespace MiviDex
             {
                 try
                 {
-                    // If this step fails, _idProceso keeps its previous value and the flow still
-                    // goes on to the next steps.
+                    // If this step fails, the error is returned and nothing is registered.
                     _idProceso = _fe.getIdProceso();
                 }
                 catch (Exception ex)
@@ -266,6 +265,7 @@ namespace MiviDex
                     erespuesta.Motivos_Obs = ex.Message + " " + ex.Source;
                     erespuesta.Resultado = "E";
                     erespuesta.ResultadoDocumento = "E";
+                    return;
                 }
 
                 try
@@ -278,14 +278,15 @@ namespace MiviDex
                 }
                 catch (Exception ex)
                 {
-                    // After a failure here, _idFactura keeps its value from the previous call, and
-                    // registration is still attempted.
+                    // After a failure here, the error is returned and registration is not
+                    // attempted.
                     erespuesta.ErrCode = ERROR_OBTENIENDO_NRO_DOC;
                     erespuesta.ErrMsg = "Error Intenteando obtener el ultimo comprobante utilizado.";
                     erespuesta.IdProceso = "-1";
                     erespuesta.Motivos_Obs = ex.Message + " " + ex.Source;
                     erespuesta.Resultado = "E";
                     erespuesta.ResultadoDocumento = "E";
+                    return;
                 }
 
                 try
@@ -293,8 +294,8 @@ namespace MiviDex
                     WSFEV1.Comprobante comprobante = new Comprobante();
                     loadComprabante(tipoComprobante, _idFactura, _idProceso, comprobante, hfactura);
 
-                    // On success, loadRespuesta overwrites every field, including those set by an
-                    // earlier failed step. On failure, ErrCode -1 replaces any earlier code.
+                    // On success, loadRespuesta overwrites every field. On failure, ErrCode -1 is
+                    // set.
                     WSFEV1.Respuesta respuesta = this._fe.registrarComprobanteV1(comprobante);
                     loadRespuesta(erespuesta, respuesta);
                 }

@@ -757,8 +757,8 @@ namespace WSFEV1
                 }
 
                 // When errors come back, the first code is kept and all messages are joined with
-                // newlines. The fields below are still read, so a missing header or detail makes
-                // them throw and the catch block returns "E".
+                // newlines. A reply with errors may carry no header or detail; Resultado is then
+                // "E" and the service's code and messages stand.
                 if (FECAEResponse.Errors != null)
                 {
                     if (FECAEResponse.Errors[0] != null)
@@ -777,25 +777,35 @@ namespace WSFEV1
                 }
 
                 // These header values come from the server response, not from the request.
-                sr.Cuit = FECAEResponse.FeCabResp.Cuit;
-                sr.Punto_vta = FECAEResponse.FeCabResp.PtoVta;
-                sr.Tipo_cbte = FECAEResponse.FeCabResp.CbteTipo;
+                if (FECAEResponse.FeCabResp == null)
+                {
+                    sr.Resultado = "E";
+                }
+                else
+                {
+                    sr.Cuit = FECAEResponse.FeCabResp.Cuit;
+                    sr.Punto_vta = FECAEResponse.FeCabResp.PtoVta;
+                    sr.Tipo_cbte = FECAEResponse.FeCabResp.CbteTipo;
 
-                sr.FchProceso = FECAEResponse.FeCabResp.FchProceso;
-                sr.Resultado = FECAEResponse.FeCabResp.Resultado;
-                sr.Reproceso = FECAEResponse.FeCabResp.Reproceso;
+                    sr.FchProceso = FECAEResponse.FeCabResp.FchProceso;
+                    sr.Resultado = FECAEResponse.FeCabResp.Resultado;
+                    sr.Reproceso = FECAEResponse.FeCabResp.Reproceso;
+                }
 
                 //Del detalle de la respuesta
-                sr.Concepto = FECAEResponse.FeDetResp[0].Concepto;
-                sr.DocTipo = FECAEResponse.FeDetResp[0].DocTipo;
-                sr.CAE = FECAEResponse.FeDetResp[0].CAE;
-                sr.Fch_cbte = FECAEResponse.FeDetResp[0].CbteFch;
-                sr.CAEFchVto = FECAEResponse.FeDetResp[0].CAEFchVto;
+                if (FECAEResponse.FeDetResp != null)
+                {
+                    sr.Concepto = FECAEResponse.FeDetResp[0].Concepto;
+                    sr.DocTipo = FECAEResponse.FeDetResp[0].DocTipo;
+                    sr.CAE = FECAEResponse.FeDetResp[0].CAE;
+                    sr.Fch_cbte = FECAEResponse.FeDetResp[0].CbteFch;
+                    sr.CAEFchVto = FECAEResponse.FeDetResp[0].CAEFchVto;
+                    sr.ResultadoDocumento = FECAEResponse.FeDetResp[0].Resultado;
+                }
 
                 // The number comes from the request, because the response detail is not read for
                 // it.
                 sr.Cbte_nro = (int)comprobante.NroComprobante;
-                sr.ResultadoDocumento = FECAEResponse.FeDetResp[0].Resultado;
                 sr.IdProceso = comprobante.IdProceso;
                 // The log is written before returning. Its response file name depends on the
                 // header Resultado, where anything but "A" is marked as an error.
@@ -1031,11 +1041,17 @@ namespace WSFEV1
             catch (Exception ex)
             {
                 // When logging itself fails, a timestamped text file is written in the log root
-                // instead, with a name accurate to the second. An exception raised here is not
-                // caught.
-                StreamWriter sw = new StreamWriter(_PathLog + "\\ERRORES" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".txt");
-                sw.Write("error GENERAR LOG: " + DateTime.Now.ToString() + " " + ex.Message);
-                sw.Close();
+                // instead, with a name accurate to the second. When that fails too, nothing is
+                // logged and the caller's result stands.
+                try
+                {
+                    StreamWriter sw = new StreamWriter(_PathLog + "\\ERRORES" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".txt");
+                    sw.Write("error GENERAR LOG: " + DateTime.Now.ToString() + " " + ex.Message);
+                    sw.Close();
+                }
+                catch (Exception)
+                {
+                }
             }
         }
 
@@ -1099,10 +1115,16 @@ namespace WSFEV1
             }
             catch (Exception ex)
             {
-                // Fallback error file, named with the same rule as in the registration log.
-                StreamWriter sw = new StreamWriter(_PathLog + "\\ERRORES" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".txt");
-                sw.Write("error GENERAR LOG: " + DateTime.Now.ToString() + " " + ex.Message);
-                sw.Close();
+                // Fallback error file, named and skipped with the same rules as in the registration log.
+                try
+                {
+                    StreamWriter sw = new StreamWriter(_PathLog + "\\ERRORES" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".txt");
+                    sw.Write("error GENERAR LOG: " + DateTime.Now.ToString() + " " + ex.Message);
+                    sw.Close();
+                }
+                catch (Exception)
+                {
+                }
             }
 
         }

@@ -110,6 +110,13 @@ namespace MiviDex.Tests
             Assert.Equal(6, respuesta.Tipo_cbte);
             Assert.Matches("^[0-9]{14}$", respuesta.CAE);
             Assert.Equal(DateTime.Today.AddDays(10).ToString("yyyyMMdd"), respuesta.CAEFchVto);
+
+            // When the last number can't be read, that error is returned and nothing is sent.
+            EFactura sinServicio = new EFactura();
+            Assert.True(sinServicio.InitializeMultipleSecction(Entorno.CUIT_SIN_SERVICIO, 23));
+            EFRespuesta fallida = sinServicio.FacturaB(Header());
+            Assert.Equal(-3, fallida.ErrCode);
+            Assert.Equal("E", fallida.Resultado);
         }
 
         [Theory]

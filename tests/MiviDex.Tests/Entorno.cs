@@ -17,6 +17,10 @@ namespace MiviDex.Tests
     public class Entorno : IDisposable
     {
         public const string CUIT = "20111111112";
+        /// <summary>
+        /// A section whose WSFEv1 address the stand-in doesn't serve.
+        /// </summary>
+        public const string CUIT_SIN_SERVICIO = "20222222223";
         public static readonly string[] CLAVES = { "PathTAXML", "PathLogServer", "CertificadoPath", "UrlWSAA", "UrlWSFEV1" };
         public static readonly string HOY = DateTime.Today.ToString("yyyy-MM-dd");
 
@@ -43,6 +47,9 @@ namespace MiviDex.Tests
             string[] certMalo = (string[])Valores.Clone();
             certMalo[2] = Path.Combine(Dir, "no-existe.pfx");
             ini += Seccion("certMalo", certMalo);
+            string[] sinServicio = (string[])Valores.Clone();
+            sinServicio[4] = url + "/wsfev1/no-disponible.asmx";
+            ini += Seccion(CUIT_SIN_SERVICIO, sinServicio);
             for (int i = 0; i < CLAVES.Length; i++)
             {
                 string[] falta = (string[])Valores.Clone();
@@ -64,12 +71,12 @@ namespace MiviDex.Tests
         }
 
         /// <summary>
-        /// The client made with its explicit constructor, with the shared ticket folder unless
-        /// another is given.
+        /// The client made with its explicit constructor, with the shared ticket and log folders
+        /// unless others are given.
         /// </summary>
-        public FacturaElectronicaV1 Fe(string pathTaXml = null)
+        public FacturaElectronicaV1 Fe(string pathTaXml = null, string pathLog = null)
         {
-            return new FacturaElectronicaV1(CUIT, 1, Valores[2], Valores[3], Valores[4], pathTaXml ?? Valores[0], Valores[1]);
+            return new FacturaElectronicaV1(CUIT, 1, Valores[2], Valores[3], Valores[4], pathTaXml ?? Valores[0], pathLog ?? Valores[1]);
         }
 
         public string Log(string idProceso, string sufijo)

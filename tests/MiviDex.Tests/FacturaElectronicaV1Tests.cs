@@ -165,6 +165,13 @@ namespace MiviDex.Tests
             Assert.Equal(10016, salteada.Cod_Obs);
             Assert.True(File.Exists(_entorno.Log(salteada.IdProceso, "_RespuestaERROR")));
             Assert.False(File.Exists(_entorno.Log(salteada.IdProceso, "_Respuesta")));
+
+            // A log folder that can't be written doesn't turn an authorized voucher into an error.
+            string archivo = Path.Combine(_entorno.Dir, "no-es-carpeta");
+            File.WriteAllText(archivo, "");
+            Respuesta sinLogs = _entorno.Fe(null, archivo).registrarComprobanteV1(FacturaB(42, 2));
+            Assert.Equal("A", sinLogs.Resultado);
+            Assert.Matches("^[0-9]{14}$", sinLogs.CAE);
         }
 
         [Fact]
