@@ -13,7 +13,7 @@ namespace MiviDex
         /// folder.
         /// </summary>
         private static string _FileConfiguracion = "MiviDex.ini";
-        public static string FileConfiracion
+        public static string FileConfiguracion
         {
             get { return _FileConfiguracion; }
         }
@@ -23,7 +23,7 @@ namespace MiviDex
         /// Checks the disk on every call. A change of current directory between calls changes the
         /// result.
         /// </summary>
-        public static bool FileIniExits()
+        public static bool FileIniExists()
         {
             return File.Exists(getAppPath() + "\\" + _FileConfiguracion);
         }
@@ -36,12 +36,12 @@ namespace MiviDex
         {
             confReader();
             string[] nombres = _iniFile.getSectionNames();
-            string seciones = "";
+            string secciones = "";
             foreach (string nombre in nombres)
             {
-                seciones += nombre + "\n";
+                secciones += nombre + "\n";
             }
-            return seciones;
+            return secciones;
         }
 
         /// <summary>

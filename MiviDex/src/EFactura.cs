@@ -64,7 +64,7 @@ namespace MiviDex
                 _Cuit = cuit;
                 _Punto_vta = punto_vta;
 
-                if (Configuracion.FileIniExits())
+                if (Configuracion.FileIniExists())
                 {
                     // Seccion must be set before the configuration properties below are read,
                     // because each of them reads the section current at that moment.
@@ -77,7 +77,7 @@ namespace MiviDex
                 else
                 {
                     _nroError = ERROR_ARCHIVO_CONFIGURACION;
-                    _messageError = "Se busca el archivo de configuracion: " + Configuracion.FileConfiracion +
+                    _messageError = "Se busca el archivo de configuracion: " + Configuracion.FileConfiguracion +
                                     " En la siguiente ruta: " + Configuracion.getAppPath();
                     return false;
                 }
@@ -101,7 +101,7 @@ namespace MiviDex
                 _Cuit = cuit;
                 _Punto_vta = punto_vta;
 
-                if (Configuracion.FileIniExits())
+                if (Configuracion.FileIniExists())
                 {
                     // Set before ExistSection and ValidateSectionValues so both of them, and the
                     // error messages, refer to this taxpayer's section.
@@ -131,7 +131,7 @@ namespace MiviDex
                         {
                             _nroError = ERROR_ARCHIVO_CONFIGURACION;
                             _messageError = "No se puede leer la seccion: " + Configuracion.Seccion + " del archivo del archivo " +
-                                            Configuracion.FileConfiracion +
+                                            Configuracion.FileConfiguracion +
                                             " En la siguiente ruta: " + Configuracion.getAppPath();
                             return false;
                         }
@@ -141,7 +141,7 @@ namespace MiviDex
                     {
                         _nroError = ERROR_ARCHIVO_CONFIGURACION;
                         _messageError = "No se encuentra la seccion: " + Configuracion.Seccion + " del archivo del archivo " +
-                                        Configuracion.FileConfiracion +
+                                        Configuracion.FileConfiguracion +
                                         " En la siguiente ruta: " + Configuracion.getAppPath();
                         return false;
                     }
@@ -149,7 +149,7 @@ namespace MiviDex
                 else
                 {
                     _nroError = ERROR_ARCHIVO_CONFIGURACION;
-                    _messageError = "Se busca el archivo de configuracion: " + Configuracion.FileConfiracion +
+                    _messageError = "Se busca el archivo de configuracion: " + Configuracion.FileConfiguracion +
                                     " En la siguiente ruta: " + Configuracion.getAppPath();
                     return false;
                 }
@@ -247,7 +247,7 @@ namespace MiviDex
         /// voucher, register it. Results and errors are written into erespuesta, and nothing is
         /// returned.
         /// </summary>
-        private void operacacionX(WSFEV1.TIPOS_COMPROBANTES tipoComprobante, HeaderFactura hfactura, EFRespuesta erespuesta)
+        private void operacionComprobante(WSFEV1.TIPOS_COMPROBANTES tipoComprobante, HeaderFactura hfactura, EFRespuesta erespuesta)
         {
 
             if (hfactura.validated())
@@ -292,7 +292,7 @@ namespace MiviDex
                 try
                 {
                     WSFEV1.Comprobante comprobante = new Comprobante();
-                    loadComprabante(tipoComprobante, _idFactura, _idProceso, comprobante, hfactura);
+                    loadComprobante(tipoComprobante, _idFactura, _idProceso, comprobante, hfactura);
 
                     // On success, loadRespuesta overwrites every field. On failure, ErrCode -1 is
                     // set.
@@ -352,7 +352,7 @@ namespace MiviDex
         /// Maps HeaderFactura to the service's Comprobante. Integer codes become service enums
         /// through Enum.ToObject, which does not reject undefined values.
         /// </summary>
-        private void loadComprabante(WSFEV1.TIPOS_COMPROBANTES tipoComprobante, long NroComprobante, string idProceso, WSFEV1.Comprobante comprobante, HeaderFactura hfactura)
+        private void loadComprobante(WSFEV1.TIPOS_COMPROBANTES tipoComprobante, long NroComprobante, string idProceso, WSFEV1.Comprobante comprobante, HeaderFactura hfactura)
         {
             comprobante.NroComprobante = NroComprobante;
             comprobante.PtoVta = _Punto_vta;
@@ -447,14 +447,14 @@ namespace MiviDex
 
         #region Operacion Factura A
         /// <summary>
-        /// Each public voucher method creates a new response and runs operacacionX with a fixed
+        /// Each public voucher method creates a new response and runs operacionComprobante with a fixed
         /// voucher type. The response object is never null.
         /// </summary>
         public EFRespuesta FacturaA(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
 
-            operacacionX(TIPOS_COMPROBANTES.FACTURA_A, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.FACTURA_A, hfactura, eftRespuesta);
 
             return eftRespuesta;
         }
@@ -464,7 +464,7 @@ namespace MiviDex
         public EFRespuesta FacturaB(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.FACTURA_B, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.FACTURA_B, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -474,7 +474,7 @@ namespace MiviDex
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
 
-            operacacionX(TIPOS_COMPROBANTES.NOTA_DE_CREDITO_A, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.NOTA_DE_CREDITO_A, hfactura, eftRespuesta);
 
             return eftRespuesta;
         }
@@ -484,7 +484,7 @@ namespace MiviDex
         public EFRespuesta NotasDeCreditoB(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.NOTA_DE_CREDITO_B, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.NOTA_DE_CREDITO_B, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -493,7 +493,7 @@ namespace MiviDex
         public EFRespuesta NotasDeDebitoA(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.NOTA_DE_DEBITO_A, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.NOTA_DE_DEBITO_A, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -502,7 +502,7 @@ namespace MiviDex
         public EFRespuesta NotasDeDebitoB(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.NOTA_DE_DEBITO_B, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.NOTA_DE_DEBITO_B, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -511,7 +511,7 @@ namespace MiviDex
         public EFRespuesta RecibosA(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.RECIBO_A, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.RECIBO_A, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -520,7 +520,7 @@ namespace MiviDex
         public EFRespuesta RecibosB(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.RECIBO_B, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.RECIBO_B, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -529,7 +529,7 @@ namespace MiviDex
         public EFRespuesta NotasVentaContadoA(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.NOTA_DE_VENTA_A, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.NOTA_DE_VENTA_A, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -538,7 +538,7 @@ namespace MiviDex
         public EFRespuesta NotasVentaContadoB(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.NOTA_DE_VENTA_B, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.NOTA_DE_VENTA_B, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -547,7 +547,7 @@ namespace MiviDex
         public EFRespuesta FacturaC(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.FACTURA_C, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.FACTURA_C, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -556,7 +556,7 @@ namespace MiviDex
         public EFRespuesta NotasDeCreditoC(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.NOTA_DE_CREDITO_C, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.NOTA_DE_CREDITO_C, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -565,7 +565,7 @@ namespace MiviDex
         public EFRespuesta NotasDeDebitoC(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.NOTA_DE_DEBITO_C, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.NOTA_DE_DEBITO_C, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -574,7 +574,7 @@ namespace MiviDex
         public EFRespuesta RecibosC(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.RECIBO_C, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.RECIBO_C, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -583,7 +583,7 @@ namespace MiviDex
         public EFRespuesta FacturaA_CbtesA_AnexoI_RGNro_1415(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.FACTURAS_A_RgNro_1415, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.FACTURAS_A_RgNro_1415, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -592,7 +592,7 @@ namespace MiviDex
         public EFRespuesta FacturaB_CbtesA_AnexoI_RGNro_1415(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.FACTURAS_B_RgNro_1415, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.FACTURAS_B_RgNro_1415, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -605,7 +605,7 @@ namespace MiviDex
         public EFRespuesta FacturaA_Otros_Comprobantes_A_RGNro_1415(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.FACTURAS_C_RgNro_1415, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.FACTURAS_C_RgNro_1415, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -618,7 +618,7 @@ namespace MiviDex
         public EFRespuesta FacturaB_Otros_Comprobantes_B_RGNro_1415(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.NOTAS_DE_DEBITO_C_RgNro_1415, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.NOTAS_DE_DEBITO_C_RgNro_1415, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -627,7 +627,7 @@ namespace MiviDex
         public EFRespuesta FacturaA_Cta_de_Vta_y_Liquido_prod_A(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.FACTURAS_A_CTA_DE_VTA_Y_LIQUIDO_PROD_A, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.FACTURAS_A_CTA_DE_VTA_Y_LIQUIDO_PROD_A, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -639,7 +639,7 @@ namespace MiviDex
         public EFRespuesta FacturaB_Cta_de_Vta_y_Liquido_prod_A(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.FACTURAS_B_CTA_DE_VTA_Y_LIQUIDO_PROD_B, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.FACTURAS_B_CTA_DE_VTA_Y_LIQUIDO_PROD_B, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -648,7 +648,7 @@ namespace MiviDex
         public EFRespuesta Compra_Bienes_Usados_Consumidor_Final(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.COMPROBANTE_COMPRA_BIENES_USADOS, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.COMPROBANTE_COMPRA_BIENES_USADOS, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -657,7 +657,7 @@ namespace MiviDex
         public EFRespuesta FacturaM(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.FACTURA_M, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.FACTURA_M, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -666,7 +666,7 @@ namespace MiviDex
         public EFRespuesta NotaDebitoM(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.NOTA_DEBITO_M, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.NOTA_DEBITO_M, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -675,7 +675,7 @@ namespace MiviDex
         public EFRespuesta NotaDeCreditoM(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.NOTA_CREDITO_M, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.NOTA_CREDITO_M, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -684,7 +684,7 @@ namespace MiviDex
         public EFRespuesta ReciboM(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.RECIBO_M, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.RECIBO_M, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -693,7 +693,7 @@ namespace MiviDex
         public EFRespuesta FacturaDeCreditoElectronicaMiPyMEsA(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.FACTURA_CREDITO_ELECTRONICA_MiPyMEs_A, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.FACTURA_CREDITO_ELECTRONICA_MiPyMEs_A, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -702,7 +702,7 @@ namespace MiviDex
         public EFRespuesta NotaDeDebitoElectronicaMiPyMEsA(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.NOTA_DEBITO_ELECTRONICA_MiPyMEs_A, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.NOTA_DEBITO_ELECTRONICA_MiPyMEs_A, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -711,7 +711,7 @@ namespace MiviDex
         public EFRespuesta NotaDeCreditoElectronicaMiPyMEsA(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.NOTA_CREDITO_ELECTRONICA_MiPyMEs_A, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.NOTA_CREDITO_ELECTRONICA_MiPyMEs_A, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -720,7 +720,7 @@ namespace MiviDex
         public EFRespuesta FacturaDeCreditoElectronicaMiPyMEsB(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.FACTURA_CREDITO_ELECTRONICA_MiPyMEs_B, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.FACTURA_CREDITO_ELECTRONICA_MiPyMEs_B, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -729,7 +729,7 @@ namespace MiviDex
         public EFRespuesta NotaDeDebitoElectronicaMiPyMEsB(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.NOTA_DEBITO_ELECTRONICA_MiPyMEs_B, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.NOTA_DEBITO_ELECTRONICA_MiPyMEs_B, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -738,7 +738,7 @@ namespace MiviDex
         public EFRespuesta NotaDeCreditoElectronicaMiPyMEsB(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.NOTA_CREDITO_ELECTRONICA_MiPyMEs_B, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.NOTA_CREDITO_ELECTRONICA_MiPyMEs_B, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -747,7 +747,7 @@ namespace MiviDex
         public EFRespuesta FacturaDeCreditoElectronicaMiPyMEsC(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.FACTURA_CREDITO_ELECTRONICA_MiPyMEs_C, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.FACTURA_CREDITO_ELECTRONICA_MiPyMEs_C, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -756,7 +756,7 @@ namespace MiviDex
         public EFRespuesta NotaDeDebitoElectronicaMiPyMEsC(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.NOTA_DEBITO_ELECTRONICA_MiPyMEs_C, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.NOTA_DEBITO_ELECTRONICA_MiPyMEs_C, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
@@ -765,7 +765,7 @@ namespace MiviDex
         public EFRespuesta NotaDeCreditoElectronicaMiPyMEsC(HeaderFactura hfactura)
         {
             EFRespuesta eftRespuesta = new EFRespuesta();
-            operacacionX(TIPOS_COMPROBANTES.NOTA_CREDITO_ELECTRONICA_MiPyMEs_C, hfactura, eftRespuesta);
+            operacionComprobante(TIPOS_COMPROBANTES.NOTA_CREDITO_ELECTRONICA_MiPyMEs_C, hfactura, eftRespuesta);
             return eftRespuesta;
         }
         #endregion
