@@ -176,8 +176,7 @@ namespace MiviDex
         private static string getValue(string section, string key, string defaultValue)
         {
             confReader();
-            string value = _iniFile.getValue(section, key, defaultValue);
-            return value;
+            return _iniFile.getValue(section, key, defaultValue);
         }
 
         /// <summary>

@@ -356,7 +356,7 @@ namespace MiviDex
         {
             comprobante.NroComprobante = NroComprobante;
             comprobante.PtoVta = _Punto_vta;
-            comprobante.CbteTipo = (WSFEV1.TIPOS_COMPROBANTES)Enum.ToObject(typeof(WSFEV1.TIPOS_COMPROBANTES), tipoComprobante);
+            comprobante.CbteTipo = tipoComprobante;
             comprobante.DocNroComprador = hfactura.DocNroComprador;
             comprobante.DocTipo = (WSFEV1.TIPOS_DOCUMENTOS)Enum.ToObject(typeof(WSFEV1.TIPOS_DOCUMENTOS), hfactura.DocTipo);
             comprobante.FchServDesde = hfactura.FchServDesde;

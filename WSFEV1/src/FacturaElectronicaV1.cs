@@ -609,7 +609,7 @@ namespace WSFEV1
                 // here, so it is fixed at 1.
                 FECAERequest.FeCabReq.CantReg = 1;
                 FECAERequest.FeCabReq.CbteTipo = (int)comprobante.CbteTipo;
-                FECAERequest.FeCabReq.PtoVta = (int)comprobante.PtoVta;
+                FECAERequest.FeCabReq.PtoVta = comprobante.PtoVta;
 
                 FECAERequest.FeDetReq = new ar.gov.afip.wswhomo.FECAEDetRequest[1];
                 FECAERequest.FeDetReq[0] = new ar.gov.afip.wswhomo.FECAEDetRequest();
@@ -619,8 +619,8 @@ namespace WSFEV1
                 FECAERequest.FeDetReq[0].DocNro = comprobante.DocNroComprador;
                 // CbteDesde and CbteHasta are equal, so the request covers exactly one invoice
                 // number.
-                FECAERequest.FeDetReq[0].CbteDesde = (int)comprobante.NroComprobante;
-                FECAERequest.FeDetReq[0].CbteHasta = (int)comprobante.NroComprobante;
+                FECAERequest.FeDetReq[0].CbteDesde = comprobante.NroComprobante;
+                FECAERequest.FeDetReq[0].CbteHasta = comprobante.NroComprobante;
                 // Dates are sent as yyyyMMdd. An input that cannot be parsed is sent as an empty
                 // string rather than stopping the request.
                 FECAERequest.FeDetReq[0].CbteFch = formatearFecha(comprobante.CbteFch);
@@ -659,9 +659,8 @@ namespace WSFEV1
                     foreach (Iva iva in comprobante.ListIva)
                     {
                         FECAERequest.FeDetReq[0].Iva[i] = new ar.gov.afip.wswhomo.AlicIva();
-                        // Id is an enum, so it is cast to int first and then narrowed to the short
-                        // the service expects.
-                        FECAERequest.FeDetReq[0].Iva[i].Id = (short)(int)iva.Id;
+                        // Id is an enum, so it is cast to the int the service expects.
+                        FECAERequest.FeDetReq[0].Iva[i].Id = (int)iva.Id;
                         FECAERequest.FeDetReq[0].Iva[i].BaseImp = iva.BaseImp;
                         FECAERequest.FeDetReq[0].Iva[i].Importe = iva.Importe;
                         i++;
@@ -689,7 +688,7 @@ namespace WSFEV1
                     int i = 0;
                     foreach (Tributo tributo in comprobante.ListTributos) {
                         FECAERequest.FeDetReq[0].Tributos[i] = new ar.gov.afip.wswhomo.Tributo();
-                        FECAERequest.FeDetReq[0].Tributos[i].Id = (short)(int)tributo.Id;
+                        FECAERequest.FeDetReq[0].Tributos[i].Id = (short)tributo.Id;
                         FECAERequest.FeDetReq[0].Tributos[i].Alic = tributo.Alicuota;
                         FECAERequest.FeDetReq[0].Tributos[i].BaseImp = tributo.BaseImp;
                         FECAERequest.FeDetReq[0].Tributos[i].Desc = tributo.Desc;
@@ -805,7 +804,7 @@ namespace WSFEV1
 
                 // The number comes from the request, because the response detail is not read for
                 // it.
-                sr.Cbte_nro = (int)comprobante.NroComprobante;
+                sr.Cbte_nro = comprobante.NroComprobante;
                 sr.IdProceso = comprobante.IdProceso;
                 // The log is written before returning. Its response file name depends on the
                 // header Resultado, where anything but "A" is marked as an error.
@@ -843,7 +842,6 @@ namespace WSFEV1
         {
             ar.gov.afip.wswhomo.FECompConsultaReq FECompConsultaReq = new ar.gov.afip.wswhomo.FECompConsultaReq();
             ar.gov.afip.wswhomo.FECompConsultaResponse FECompConsultaResponse = null;
-            Respuesta sr = new Respuesta();
             ConsultaRespuesta consultaResultado = new ConsultaRespuesta();
             try
             {
@@ -957,9 +955,7 @@ namespace WSFEV1
         /// </summary>
         public string getIdProceso()
         {
-            string idProceso = null;
-            idProceso = DateTime.Now.ToString("yyyyMMddHHmmssffff");
-            return idProceso;
+            return DateTime.Now.ToString("yyyyMMddHHmmssffff");
         }
 
         /// <summary>
@@ -1010,18 +1006,16 @@ namespace WSFEV1
                 }
                 carpetaProceso = carpetaMes + "\\";
 
-                string idProceso2 = idProceso;
-
-                fileNamePedido = carpetaProceso + idProceso2 + "_Pedido.xml";
+                fileNamePedido = carpetaProceso + idProceso + "_Pedido.xml";
                 // Only the result "A" gets the plain _Respuesta file name. Every other value,
                 // including "R" and "E", gets _RespuestaERROR.
                 if (resultado != "A")
                 {
-                    fileNameRespuesta = carpetaProceso + idProceso2 + "_RespuestaERROR.xml";
+                    fileNameRespuesta = carpetaProceso + idProceso + "_RespuestaERROR.xml";
                 }
                 else
                 {
-                    fileNameRespuesta = carpetaProceso + idProceso2 + "_Respuesta.xml";
+                    fileNameRespuesta = carpetaProceso + idProceso + "_Respuesta.xml";
                 }
 
                 XmlSerializer xmlS = new XmlSerializer(typeof(ar.gov.afip.wswhomo.FECAERequest));
@@ -1065,8 +1059,7 @@ namespace WSFEV1
         {
             string anioActual = DateTime.Now.Year.ToString();
             string mesActual = DateTime.Now.Month.ToString();
-            string carpetaAnio, carpetaMes, carpetaProceso, fileNamePedido, fileNameRespuesta;
-            string idProceso2 = idProceso;
+            string carpetaAnio, carpetaMes, fileNamePedido, fileNameRespuesta;
 
             try
             {
@@ -1095,8 +1088,8 @@ namespace WSFEV1
                 }
                 
 
-                fileNamePedido = Path.Combine(carpetaMes ,idProceso2 + "_PedidoConsulta.xml");
-                fileNameRespuesta = Path.Combine(carpetaMes, idProceso2 + "_RespuestaConsulta.xml");
+                fileNamePedido = Path.Combine(carpetaMes ,idProceso + "_PedidoConsulta.xml");
+                fileNameRespuesta = Path.Combine(carpetaMes, idProceso + "_RespuestaConsulta.xml");
 
                 XmlSerializer xmlS = new XmlSerializer(typeof(ar.gov.afip.wswhomo.FECompConsultaReq));
                 StreamWriter sw = new StreamWriter(fileNamePedido);
