@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using MiviDex;
+using WSFEV1;
 
 namespace Example
 {
@@ -11,7 +12,7 @@ namespace Example
     public static class Program
     {
         private const string CUIT = "20111111112";
-        private const int FACTURA_B = 6;
+        private const int FACTURA_B = (int)TIPOS_COMPROBANTES.FACTURA_B;
 
         public static int Main()
         {
@@ -48,14 +49,14 @@ namespace Example
         private static HeaderFactura Header(List<EFCbteAsociado> asociados)
         {
             EFIva iva = new EFIva();
-            iva.Id = 5;
+            iva.Id = (int)TIPOS_IVA.IVA_21;
             iva.BaseImp = 100;
             iva.Importe = 21;
 
             HeaderFactura header = new HeaderFactura();
             header.NroFactura = 0;
-            header.Concepto = 1;
-            header.DocTipo = 99;
+            header.Concepto = (int)TIPOS_CONCEPTOS.PRODUCTOS;
+            header.DocTipo = (int)TIPOS_DOCUMENTOS.CONSUMIDOR_FINAL;
             header.CbteFch = DateTime.Today.ToString("yyyy-MM-dd");
             header.ImpNeto = 100;
             header.ImpIVA = 21;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using WSFEV1;
 
 namespace MiviDex
 {
@@ -159,7 +160,7 @@ namespace MiviDex
             {
                 return false;
             }
-            if (_Concepto == 2 || _Concepto == 3)
+            if (_Concepto == (int)TIPOS_CONCEPTOS.SERVICIOS || _Concepto == (int)TIPOS_CONCEPTOS.PRODUCTOS_Y_SERVICIOS)
             {
                 return !string.IsNullOrEmpty(_FchServDesde) && !string.IsNullOrEmpty(_FchServHasta) && !string.IsNullOrEmpty(_FchVtoPago);
             }
